@@ -15,6 +15,9 @@ namespace w3map_Restorer
             // Файл, откуда берем строки
             private const string FETCH_FILE = "war3map.wts";
 
+            // Кодировка файла строк
+            public static System.Text.Encoding TextEncoding = System.Text.Encoding.UTF8;
+
             // Декремент для свободной ячейки
             private int id_FreeIndexStrings = 0;
 

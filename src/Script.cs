@@ -1,4 +1,5 @@
 using System;
+using System.Text;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
@@ -8,6 +9,40 @@ namespace w3map_Restorer
     {
         internal partial class Script : System.Collections.IEnumerable
         {
+            public static Encoding ScriptEncoding = Encoding.UTF8;
+
+            private ScriptSettings Settings;
+            private LocaleStrings aa;
+            private List<ScriptFunction> cn5ZOFLUTSZH9cn5ZOFLUTSZH5YFlti2uh51yYATbFbYfuhWc8pATbFbYfuhWc81 = new List<ScriptFunction>();
+
+            private static bool isDigit(byte b)
+            {
+                return b >= '0' && b <= '9';
+            }
+            private static bool isHexDigit(byte b)
+            {
+                return isDigit(b) || (b >= 'a' && b <= 'f') || (b >= 'A' && b <= 'F');
+            }
+            private static bool isOperator(byte b)
+            {
+                return b == '+' || b == '-' || b == '*' || b == '/' || b == '=' || b == '<' || b == '>' || b == '!';
+            }
+            private static bool isConstVariable(byte b)
+            {
+                return isDigit(b) || (b >= 'a' && b <= 'z') || (b >= 'A' && b <= 'Z') || b == '_';
+            }
+
+            /// <summary>
+            /// Tokens of one expression: Types[0] is the Nothing sentinel, Names holds the text of
+            /// the tokens that carry one, in order.
+            /// </summary>
+            public class ScriptOperatorParameters
+            {
+                public List<ParameterType> Types { get; set; }
+                public List<string> Names { get; set; }
+                public int Count { get; set; }
+            }
+
             public partial class ScriptVariableCollection : System.Collections.IEnumerable
             {
                 /// <summary>

@@ -150,6 +150,13 @@ namespace w3map_Restorer {
     #endregion
     #region Реализация доп. функций и оболочек функций
 
+    /// <summary>
+    /// Путь на диске для StormLib: разделители '\' заменяются на разделитель системы.
+    /// </summary>
+    internal static string LocalPath(string path) {
+      return path.Replace('\\', System.IO.Path.DirectorySeparatorChar);
+    }
+
     #region Ётттертазс
     internal enum HashTableSize : uint {
       Min     = 0x00000004,   //Минимальное количество файлов
@@ -180,7 +187,7 @@ namespace w3map_Restorer {
     /// <returns>Удачно ли произведено открытие архива</returns>
     internal static bool OpenArchive(string mpqName, OpenArchiveFlags openFlags, ref IntPtr mpqID) {
       // Priority 0 is passed on every call, and mpqID receives the native handle.
-      return SFileOpenArchive(mpqName, 0, openFlags, ref mpqID);
+      return SFileOpenArchive(LocalPath(mpqName), 0, openFlags, ref mpqID);
     }
     /// <summary>
     /// Закрывает MPQ-архив, предварительно обновив listfile
@@ -213,7 +220,7 @@ namespace w3map_Restorer {
       // Sizes outside 4..0x80000 throw before the native call, so the library never sees them.
       if (maxFile < (uint)HashTableSize.Min || maxFile > (uint)HashTableSize.Max)
         throw new Exception("Максимальное количество файлов должно быть в диапазоне от " + ((uint)HashTableSize.Min).ToString() + " до " + ((uint)HashTableSize.Max).ToString() + ".");
-      return SFileCreateArchive(mpqName, createFlags, maxFile, ref mpqID);
+      return SFileCreateArchive(LocalPath(mpqName), createFlags, maxFile, ref mpqID);
     }
     /// <summary>
     /// Добавляет список файлов к архиву (listfile, (Additional) listfile list)
@@ -276,7 +283,7 @@ namespace w3map_Restorer {
     /// <returns>Удачно ли распакован файл</returns>
     internal static bool ExtractFile(IntPtr mpqID, string fileName, string extractedFileName) {
       // Search scope 0 is always used.
-      return SFileExtractFile(mpqID, fileName, extractedFileName, 0);
+      return SFileExtractFile(mpqID, fileName, LocalPath(extractedFileName), 0);
     }
     #endregion
 

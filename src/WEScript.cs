@@ -19,7 +19,7 @@ System.Collections.Generic.List<int> listBrackets = new System.Collections.Gener
 System.Collections.Generic.List<int> listBracketsCloses = new System.Collections.Generic.List<int>();
 int bracketsCounter = 0;
 System.Collections.Generic.List<ParameterType> listTypes = new System.Collections.Generic.List<ParameterType>();
-listTypes.Add(ParameterType.None);
+listTypes.Add(ParameterType.Nothing);
 System.Collections.Generic.List<String> listNames = new System.Collections.Generic.List<String>();
 System.Collections.Generic.List<bool> listTypeBracket = new System.Collections.Generic.List<bool>();
 bool minusInNumber = false;
@@ -38,27 +38,27 @@ if (!isConstVariable(zeroByte))
 String strFirst = ScriptEncoding.GetString(bs, startOfNameStr, length - startOfNameStr);
 if (strFirst == "null")
 {
-listTypes.Add(ParameterType.VoidType);
+listTypes.Add(ParameterType.Null);
 }
 else if (strFirst == "and")
 {
-listTypes.Add(ParameterType.TAnd);
+listTypes.Add(ParameterType.And);
 }
 else if (strFirst == "true")
 {
-listTypes.Add(ParameterType.TTrue);
+listTypes.Add(ParameterType.True);
 }
 else if (strFirst == "or")
 {
-listTypes.Add(ParameterType.TOr);
+listTypes.Add(ParameterType.Or);
 }
 else if (strFirst == "false")
 {
-listTypes.Add(ParameterType.TFalse);
+listTypes.Add(ParameterType.False);
 }
 else if (strFirst == "then")
 {
-listTypes.Add(ParameterType.TThen);
+listTypes.Add(ParameterType.Then);
 }
 else if (strFirst == "function")
 {
@@ -82,14 +82,14 @@ else if (parsingMode == 2)
 {
 if (zeroByte == '.')
 {
-listTypes.Add(ParameterType.TFloat);
+listTypes.Add(ParameterType.Real);
 minusInNumber = true;
 }
 else if (!isDigit(zeroByte))
 {
 if (!minusInNumber)
 {
-listTypes.Add(ParameterType.TInteger);
+listTypes.Add(ParameterType.Integer);
 
 String paramString = ScriptEncoding.GetString(bs, startOfNameStr, length - startOfNameStr);
 if (Settings.RestoreIDs)
@@ -148,7 +148,7 @@ else if (parsingMode == 3)
 {
 if (!isHexDigit(zeroByte))
 {
-listTypes.Add(ParameterType.THex);
+listTypes.Add(ParameterType.HexInteger);
 String paramString = ScriptEncoding.GetString(bs, startOfNameStr, length - startOfNameStr);
 if (Settings.RestoreIntegers && paramString.Length <= 8)
 {
@@ -226,7 +226,7 @@ length++;
 }
 else if (zeroByte == '"')
 {
-listTypes.Add(ParameterType.TString);
+listTypes.Add(ParameterType.String);
 String strParamString = ScriptEncoding.GetString(bs, startOfNameStr, length - startOfNameStr);
 if (Settings.RestoreLocaleStrings)
 {
@@ -261,7 +261,7 @@ else if (zeroByte == '(')
 // recorded as a function bracket so its close is matched the same way.
 if (listTypes[listTypes.Count - 1] == ParameterType.Variable)
 {
-listTypes[listTypes.Count - 1] = ParameterType.FuncName;
+listTypes[listTypes.Count - 1] = ParameterType.FunctionKey;
 listTypes.Add(ParameterType.FuncRoundOpen);
 length++;
 listTypeBracket.Add(true);
@@ -331,7 +331,7 @@ else
 {
 if (zeroByte == '=')
 {
-listTypes.Add(ParameterType.Assign);
+listTypes.Add(ParameterType.OperatorSet);
 }
 else
 {
@@ -364,7 +364,7 @@ length++;
 else if (zeroByte == '.')
 {
 startOfNameStr = length;
-listTypes.Add(ParameterType.TFloat);
+listTypes.Add(ParameterType.Real);
 minusInNumber = true;
 parsingMode = 2;
 length++;
@@ -388,13 +388,13 @@ String charCode;
 // quoted code is kept as is.
 if (bs[length + 2] == '\'')
 {
-listTypes.Add(ParameterType.TInteger);
+listTypes.Add(ParameterType.Integer);
 charCode = bs[length + 1].ToString();
 length += 3;
 }
 else
 {
-listTypes.Add(ParameterType.TRawcode);
+listTypes.Add(ParameterType.Integer256);
 charCode = ScriptEncoding.GetString(bs, length, 6);
 length += 6;
 }
@@ -415,12 +415,12 @@ parsingMode = 4;
 }
 else if (zeroByte == '[')
 {
-listTypes.Add(ParameterType.SqBracketOpen);
+listTypes.Add(ParameterType.VarBracketOpen);
 length++;
 }
 else if (zeroByte == ']')
 {
-listTypes.Add(ParameterType.SqBracketClose);
+listTypes.Add(ParameterType.VarBracketClose);
 length++;
 }
 else
@@ -510,8 +510,8 @@ for (int i = 0; i < listBrackets.Count; i++)
 if (!isCompareBracketGood[i])
 {
 // Parentheses around a single item are blanked to None so the rebuilt script omits them.
-listTypes[listBrackets[i]] = ParameterType.None;
-listTypes[listBracketsCloses[i]] = ParameterType.None;
+listTypes[listBrackets[i]] = ParameterType.Nothing;
+listTypes[listBracketsCloses[i]] = ParameterType.Nothing;
 }
 }
 if (listTypes.Count == 1)

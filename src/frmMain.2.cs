@@ -18,6 +18,56 @@ namespace w3map_Restorer
         /// </summary>
         private partial class config
         {
+            private const string sectionName = "config";
+            private const string propertyInstallPath = "InstallPath";
+            private const string propertyLastFolder = "LastFolder";
+            private const string propertyLastMap = "LastMap";
+            private const string propertyShowTips = "ShowTips";
+            private const string pathWar3Mpq = "War3.mpq";
+
+            // parent.
+            private frmMain mw3;
+
+            public config(frmMain parent)
+            {
+                mw3 = parent;
+            }
+
+            /// <summary>
+            /// Ищет данные поля по группе и индексу группы (null, если такого поля нет).
+            /// </summary>
+            private CheckBoxData FindCheckBoxData(modifyGroup group, int groupIndex)
+            {
+                foreach (CheckBoxData checkBoxData in mw3.controlTips.Values)
+                {
+                    if (checkBoxData.Group == group && checkBoxData.GroupIndex == groupIndex)
+                    {
+                        return checkBoxData;
+                    }
+                }
+                return null;
+            }
+
+            /// <summary>
+            /// Записывает строку группы: имя группы, '=' и маску выбранных полей (бит N - поле с
+            /// индексом группы N).
+            /// </summary>
+            private void WriteSettings_checkBoxGroup(FileStream fileStream, modifyGroup group)
+            {
+                int mask = 0;
+                byte[] b;
+
+                foreach (CheckBoxData checkBoxData in mw3.controlTips.Values)
+                {
+                    if (checkBoxData.Group == group && checkBoxData.Box.Checked)
+                    {
+                        mask |= 1 << checkBoxData.GroupIndex;
+                    }
+                }
+                b = Encoding.Default.GetBytes(group.ToString() + "=" + mask.ToString() + "\r\n");
+                fileStream.Write(b, 0, b.Length);
+            }
+
             /// <summary>
             /// Читает настройки.
             /// </summary>
@@ -149,8 +199,8 @@ namespace w3map_Restorer
                 if (mw3.InstallPath == null)
                 {
                     // Блокируем ныне бесполезные кнопки.
-                    mw3.boxSlkPortraits.Enabled = false;
-                    mw3.boxScriptConvertFDF.Enabled = false;
+                    mw3.grpRestoreFiles.Enabled = false;
+                    mw3.grpScriptOptions.Enabled = false;
                 }
             }
             /// <summary>
@@ -467,6 +517,10 @@ namespace w3map_Restorer
                 }
 
                 SetTip();
+            }
+            private void Box_EnabledChanged(object sender, EventArgs e)
+            {
+                Box_Change();
             }
             private void Box_CheckedChanged(object sender, EventArgs e)
             {
