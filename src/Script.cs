@@ -43,6 +43,310 @@ namespace w3map_Restorer
                 public int Count { get; set; }
             }
 
+            // Строки type и native, глобальные переменные
+            private List<string> typeLines = new List<string>();
+            private ScriptVariableCollection globals = new ScriptVariableCollection();
+            private Dictionary<string, ScriptFunction> functionsByName = new Dictionary<string, ScriptFunction>();
+
+            /// <summary>
+            /// Reads readFolder + war3map.j, else Scripts\war3map.j, else an empty script, and
+            /// gives globals, locals, parameters and functions their new names by the settings.
+            /// </summary>
+            public Script(string readFolder, ScriptSettings settings, LocaleStrings locStrings)
+            {
+                Settings = settings;
+                aa = locStrings;
+                byte[] file = new byte[0];
+                if (System.IO.File.Exists(readFolder + "war3map.j"))
+                    file = System.IO.File.ReadAllBytes(readFolder + "war3map.j");
+                else if (System.IO.File.Exists(readFolder + "Scripts\\war3map.j"))
+                    file = System.IO.File.ReadAllBytes(readFolder + "Scripts\\war3map.j");
+                byte[] bs = new byte[file.Length + 2];
+                file.CopyTo(bs, 0);
+                bs[file.Length] = 13;
+                bs[file.Length + 1] = 10;
+
+                ScriptFunction function = null;
+                bool inGlobals = false;
+                int pos = 0;
+                while (pos < bs.Length)
+                {
+                    Functions.SkipSpaceChars(ref bs, ref pos);
+                    int lineStart = pos;
+                    string word = ReadWord(bs, ref pos);
+                    bool isConst = word == "constant";
+                    if (isConst)
+                        word = ReadWord(bs, ref pos);
+
+                    if (bs[lineStart] == 13 || bs[lineStart] == 10 || (bs[lineStart] == '/' && bs[lineStart + 1] == '/'))
+                        SkipLine(bs, ref pos);
+                    else if (word == "globals" || word == "endglobals")
+                    {
+                        inGlobals = word == "globals";
+                        SkipLine(bs, ref pos);
+                    }
+                    else if (inGlobals)
+                        globals.Add(ReadVariable(bs, ref pos, word, isConst));
+                    else if (word == "type" || word == "native")
+                    {
+                        SkipLine(bs, ref pos);
+                        typeLines.Add(ScriptEncoding.GetString(bs, lineStart, pos - lineStart).TrimEnd('\r', '\n'));
+                    }
+                    else if (word == "function")
+                    {
+                        function = new ScriptFunction(ReadWord(bs, ref pos), isConst);
+                        ReadWord(bs, ref pos);
+                        for (word = ReadWord(bs, ref pos); word != "returns" && word.Length > 0; word = ReadWord(bs, ref pos))
+                        {
+                            if (word == "nothing")
+                                continue;
+                            function.TakesType.Add(word);
+                            function.TakesName.Add(ReadWord(bs, ref pos));
+                            Functions.SkipSpaceChars(ref bs, ref pos);
+                            if (bs[pos] == ',')
+                                pos++;
+                        }
+                        function.ReturnType = ReadWord(bs, ref pos);
+                        SkipLine(bs, ref pos);
+                        cn5ZOFLUTSZH9cn5ZOFLUTSZH5YFlti2uh51yYATbFbYfuhWc8pATbFbYfuhWc81.Add(function);
+                        functionsByName[function.Name] = function;
+                    }
+                    else if (function == null)
+                        SkipLine(bs, ref pos);
+                    else if (word == "endfunction")
+                    {
+                        function = null;
+                        SkipLine(bs, ref pos);
+                    }
+                    else if (word == "local")
+                        function.Variables.Add(ReadVariable(bs, ref pos, ReadWord(bs, ref pos), false));
+                    else
+                    {
+                        ScriptFunctionOperator oper = new ScriptFunctionOperator(word);
+                        oper.parameters = ParseOperatorParameter(ref bs, ref pos);
+                        function.Add(oper);
+                        AddCalls(function, oper.parameters);
+                    }
+                }
+
+                bool canRenameFunctions = true;
+                foreach (ScriptFunction f in this)
+                {
+                    if (f.UnknownExecutes.Count > 0)
+                        canRenameFunctions = false;
+                    foreach (ScriptFunction caller in this)
+                        f.CalledCount += caller.Calls.FindAll(x => x == f.Name).Count + caller.FunctionsAsArgument.FindAll(x => x == f.Name).Count;
+                }
+                int number = 0;
+                foreach (ScriptVariableCollection.ScriptVariable variable in globals)
+                    if (Settings.RenameGlobals)
+                        variable.RecoverName = "g_" + variable.Type + "_" + (++number);
+                number = 0;
+                foreach (ScriptFunction f in this)
+                {
+                    int local = 0;
+                    foreach (ScriptVariableCollection.ScriptVariable variable in f.Variables)
+                        if (Settings.RenameLocals)
+                            variable.RecoverName = "l_" + variable.Type + "_" + (++local);
+                    if (Settings.RenameFunctions && canRenameFunctions && f.Name != "main" && f.Name != "config")
+                        f.RecoverName = "func_" + (++number);
+                }
+            }
+
+            private string ReadWord(byte[] bs, ref int pos)
+            {
+                Functions.SkipSpaceChars(ref bs, ref pos);
+                int start = pos;
+                while (isConstVariable(bs[pos]))
+                    pos++;
+                return ScriptEncoding.GetString(bs, start, pos - start);
+            }
+
+            private static void SkipLine(byte[] bs, ref int pos)
+            {
+                while (bs[pos] != 13 && bs[pos] != 10)
+                    pos++;
+                pos++;
+            }
+
+            /// <summary>
+            /// Reads "[array] name [= value]" after the type, to the end of the line.
+            /// </summary>
+            private ScriptVariableCollection.ScriptVariable ReadVariable(byte[] bs, ref int pos, string type, bool isConst)
+            {
+                string name = ReadWord(bs, ref pos);
+                bool isArray = name == "array";
+                if (isArray)
+                    name = ReadWord(bs, ref pos);
+                Functions.SkipSpaceChars(ref bs, ref pos);
+                if (bs[pos] != '=')
+                {
+                    SkipLine(bs, ref pos);
+                    return new ScriptVariableCollection.ScriptVariable(type, isArray, isConst, name);
+                }
+                pos++;
+                return new ScriptVariableCollection.ScriptVariable(type, isArray, isConst, name, ParseOperatorParameter(ref bs, ref pos));
+            }
+
+            private static bool HasName(ParameterType type)
+            {
+                return type == ParameterType.Variable || type == ParameterType.FunctionKey || type == ParameterType.Integer || type == ParameterType.HexInteger ||
+                    type == ParameterType.Integer256 || type == ParameterType.Real || type == ParameterType.String || type == ParameterType.Operator;
+            }
+
+            /// <summary>
+            /// Records the calls, the functions handed on and the ExecuteFunc calls of one statement.
+            /// </summary>
+            private void AddCalls(ScriptFunction function, ScriptOperatorParameters parameters)
+            {
+                if (parameters == null)
+                    return;
+                for (int i = 1, name = 0; i < parameters.Count; i++)
+                {
+                    if (!HasName(parameters.Types[i]))
+                        continue;
+                    if (parameters.Types[i] == ParameterType.FunctionKey)
+                    {
+                        function.Calls.Add(parameters.Names[name]);
+                        if (parameters.Names[name] == "ExecuteFunc")
+                        {
+                            if (i + 3 < parameters.Count && parameters.Types[i + 2] == ParameterType.String && parameters.Types[i + 3] == ParameterType.FuncRoundClose)
+                                function.Calls.Add(parameters.Names[name + 1].Trim('"'));
+                            else
+                                function.UnknownExecutes.Add(parameters);
+                        }
+                    }
+                    else if (parameters.Types[i - 1] == ParameterType.Function)
+                        function.FunctionsAsArgument.Add(parameters.Names[name]);
+                    name++;
+                }
+            }
+
+            private string FunctionName(string name)
+            {
+                ScriptFunction function;
+                if (functionsByName.TryGetValue(name, out function) && function.RecoverName != null)
+                    return function.RecoverName;
+                return name;
+            }
+
+            /// <summary>
+            /// A name is the function's parameter or local first, then a global.
+            /// </summary>
+            private string VariableName(string name, ScriptFunction function)
+            {
+                ScriptVariableCollection.ScriptVariable variable = null;
+                if (function != null)
+                {
+                    int index = function.TakesName.IndexOf(name);
+                    if (index != -1)
+                        return Settings.RenameLocals ? "p_" + function.TakesType[index] + "_" + (index + 1) : name;
+                    variable = function.Variables.Find(name);
+                }
+                if (variable == null)
+                    variable = globals.Find(name);
+                return variable != null && variable.RecoverName != null ? variable.RecoverName : name;
+            }
+
+            private string WriteParameters(ScriptOperatorParameters parameters, ScriptFunction function)
+            {
+                StringBuilder text = new StringBuilder();
+                ParameterType last = ParameterType.RoundOpen;
+                string lastCall = null;
+                for (int i = 1, name = 0; i < parameters.Count; i++)
+                {
+                    ParameterType type = parameters.Types[i];
+                    string token;
+                    if (type == ParameterType.Nothing)
+                        continue;
+                    if (HasName(type))
+                        token = parameters.Names[name++];
+                    else if (type == ParameterType.RoundOpen || type == ParameterType.FuncRoundOpen)
+                        token = "(";
+                    else if (type == ParameterType.RoundClose || type == ParameterType.FuncRoundClose)
+                        token = ")";
+                    else if (type == ParameterType.VarBracketOpen)
+                        token = "[";
+                    else if (type == ParameterType.VarBracketClose)
+                        token = "]";
+                    else if (type == ParameterType.Comma)
+                        token = ",";
+                    else if (type == ParameterType.OperatorSet)
+                        token = "=";
+                    else
+                        token = type.ToString().ToLower();
+
+                    if (type == ParameterType.FunctionKey)
+                    {
+                        lastCall = token;
+                        token = FunctionName(token);
+                    }
+                    else if (type == ParameterType.Variable)
+                        token = last == ParameterType.Function ? FunctionName(token) : VariableName(token, function);
+                    else if (type == ParameterType.String && last == ParameterType.FuncRoundOpen && lastCall == "ExecuteFunc")
+                        token = '"' + FunctionName(token.Trim('"')) + '"';
+
+                    if (last != ParameterType.RoundOpen && last != ParameterType.FuncRoundOpen && last != ParameterType.VarBracketOpen &&
+                        type != ParameterType.RoundClose && type != ParameterType.FuncRoundClose && type != ParameterType.VarBracketClose &&
+                        type != ParameterType.Comma && type != ParameterType.FuncRoundOpen && type != ParameterType.VarBracketOpen)
+                        text.Append(' ');
+                    text.Append(token);
+                    last = type;
+                }
+                return text.ToString();
+            }
+
+            private string WriteVariable(ScriptVariableCollection.ScriptVariable variable, ScriptFunction function)
+            {
+                string text = (variable.IsConst ? "constant " : "") + variable.Type + " " + (variable.IsArray ? "array " : "") +
+                    (variable.RecoverName ?? variable.Name);
+                if (variable.HaveDefaultValue && variable.DefaultValue != null)
+                    text += " = " + WriteParameters(variable.DefaultValue, function);
+                return text;
+            }
+
+            /// <summary>
+            /// Writes the script to recoverFolder + war3map.j.
+            /// </summary>
+            public void Recover(string recoverFolder)
+            {
+                StringBuilder text = new StringBuilder();
+                foreach (string line in typeLines)
+                    text.Append(line + "\r\n");
+                text.Append("globals\r\n");
+                foreach (ScriptVariableCollection.ScriptVariable variable in globals)
+                    text.Append("    " + WriteVariable(variable, null) + "\r\n");
+                text.Append("endglobals\r\n");
+                foreach (ScriptFunction function in this)
+                {
+                    text.Append("\r\n");
+                    if (Settings.ShowFunctionCalls)
+                        text.Append("// Вызовов: " + function.CalledCount + "\r\n");
+                    List<string> takes = new List<string>();
+                    for (int i = 0; i < function.TakesName.Count; i++)
+                        takes.Add(function.TakesType[i] + " " + VariableName(function.TakesName[i], function));
+                    text.Append((function.IsConstant ? "constant " : "") + "function " + FunctionName(function.Name) + " takes " +
+                        (takes.Count == 0 ? "nothing" : string.Join(", ", takes)) + " returns " + function.ReturnType + "\r\n");
+                    foreach (ScriptVariableCollection.ScriptVariable variable in function.Variables)
+                        text.Append("    local " + WriteVariable(variable, function) + "\r\n");
+                    int level = 1;
+                    for (int i = 0; i < function.Count; i++)
+                    {
+                        string name = function[i].Name;
+                        if (name == "endif" || name == "endloop" || name == "elseif" || name == "else")
+                            level--;
+                        text.Append(new string(' ', 4 * level) + name);
+                        if (function[i].parameters != null)
+                            text.Append(" " + WriteParameters(function[i].parameters, function));
+                        text.Append("\r\n");
+                        if (name == "if" || name == "loop" || name == "elseif" || name == "else")
+                            level++;
+                    }
+                    text.Append("endfunction\r\n");
+                }
+                System.IO.File.WriteAllBytes(recoverFolder + "war3map.j", ScriptEncoding.GetBytes(text.ToString()));
+            }
+
             public partial class ScriptVariableCollection : System.Collections.IEnumerable
             {
                 /// <summary>
@@ -145,6 +449,21 @@ namespace w3map_Restorer
 
                 public ScriptVariableCollection()
                 {
+                }
+
+                public void Add(ScriptVariable variable)
+                {
+                    variables.Add(variable);
+                    variablesByName[variable.Name] = variable;
+                }
+                /// <summary>
+                /// Переменная по имени или null.
+                /// </summary>
+                public ScriptVariable Find(string name)
+                {
+                    ScriptVariable variable;
+                    variablesByName.TryGetValue(name, out variable);
+                    return variable;
                 }
 
 

@@ -250,6 +250,13 @@ length++;
 continue;
 }
 
+// A sign before a name or a parenthesis stays here as a minus operator.
+if (minusStandsBeforeExpr && ((isConstVariable(zeroByte) && !isDigit(zeroByte)) || zeroByte == '('))
+{
+listTypes.Add(ParameterType.Operator);
+listNames.Add("-");
+minusStandsBeforeExpr = false;
+}
 if (zeroByte == (byte)' ' || zeroByte == 9)
 {
 length++;
@@ -349,8 +356,8 @@ if (bs[length + 1] == 'x' || bs[length + 1] == 'X')
 {
 length += 2;
 // Leading zeros after "0x" are skipped so the length test above counts significant digits only;
-// "0x0000001F" becomes "1F" and then "31".
-while (bs[length] == 0x30) { length++; }
+// "0x0000001F" becomes "1F" and then "31". The last digit stays, so "0x0" keeps "0".
+while (bs[length] == 0x30 && isHexDigit(bs[length + 1])) { length++; }
 startOfNameStr = length;
 parsingMode = 3;
 continue;
