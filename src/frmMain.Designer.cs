@@ -73,6 +73,7 @@ namespace w3map_Restorer
             this.btnOutputBrowse = new System.Windows.Forms.Button();
             this.btnSaveMap = new System.Windows.Forms.Button();
             this.toolTipInfo = new System.Windows.Forms.ToolTip(this.components);
+            this.toolTipInfo.ShowAlways = true;
             this.grpRestoreFiles.SuspendLayout();
             this.grpScriptOptions.SuspendLayout();
             this.grpOptions.SuspendLayout();

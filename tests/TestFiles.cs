@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using w3map_Restorer;
 
 namespace w3map_Restorer.Tests
@@ -12,6 +13,13 @@ namespace w3map_Restorer.Tests
     {
         public static readonly string Folder = AppDomain.CurrentDomain.BaseDirectory;
         public static readonly string GameFolder = Folder + "war3" + Path.DirectorySeparatorChar;
+
+        [DllImport("libc")]
+        private static extern int dup(int fd);
+        [DllImport("libc")]
+        private static extern int dup2(int fd, int fd2);
+        [DllImport("libc")]
+        private static extern int close(int fd);
 
         public static frmMain NewForm(string config)
         {
@@ -32,14 +40,21 @@ namespace w3map_Restorer.Tests
             string source = Folder + "data" + Path.DirectorySeparatorChar + name + Path.DirectorySeparatorChar;
             string map = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".w3x");
             IntPtr h = IntPtr.Zero;
-            StormLib.CreateArchive(map, StormLib.CreateArchiveFlags.ARCHIVE_V1, (uint)StormLib.HashTableSize.Default, ref h);
-            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+            // StormLib first tries to open the new path, and on failure closes descriptor 0 that
+            // Mono holds; it is put back once the archive is closed.
+            int stdin = dup(0);
+            string[] files = Directory.GetFiles(source, "*", SearchOption.AllDirectories);
+            // No room is left for more files, as in a protected map.
+            StormLib.CreateArchive(map, StormLib.CreateArchiveFlags.ARCHIVE_V1, (uint)Math.Max(files.Length, 4), ref h);
+            foreach (string file in files)
             {
                 string archived = file.Substring(source.Length).Replace(Path.DirectorySeparatorChar, '\\');
                 if (Array.IndexOf(skip, archived) < 0)
                     StormLib.AddFile(h, file, archived, StormLib.AddFileFlags.COMPRESS, StormLib.CompressionFlags.ZLIB, StormLib.CompressionFlags.ZLIB);
             }
             StormLib.CloseArchive(h);
+            dup2(stdin, 0);
+            close(stdin);
             return map;
         }
 

@@ -6,6 +6,7 @@ set -e
 dotnet build tests -o out/tests
 bash stubs/pack.sh out/tests/war3
 cd out/tests
+rm -f results.xml
 set +e
 MONO_IOMAP=all xvfb-run -a mono xunit.console.exe w3map_Restorer.Tests.dll -noappdomain -parallel none -xml results.xml
 code=$?
