@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -130,12 +131,14 @@ namespace w3map_Restorer
                 }
 
                 bool canRenameFunctions = true;
-                foreach (ScriptFunction f in this)
+                foreach (ScriptFunction caller in this)
                 {
-                    if (f.UnknownExecutes.Count > 0)
+                    if (caller.UnknownExecutes.Count > 0)
                         canRenameFunctions = false;
-                    foreach (ScriptFunction caller in this)
-                        f.CalledCount += caller.Calls.FindAll(x => x == f.Name).Count + caller.FunctionsAsArgument.FindAll(x => x == f.Name).Count;
+                    ScriptFunction called;
+                    foreach (string name in caller.Calls.Concat(caller.FunctionsAsArgument))
+                        if (functionsByName.TryGetValue(name, out called))
+                            called.CalledCount++;
                 }
                 int number = 0;
                 foreach (ScriptVariableCollection.ScriptVariable variable in globals)
