@@ -225,8 +225,11 @@ namespace w3map_Restorer {
     /// Записывает в массив байтов представление в WE-определении value
     /// </summary>
     internal static byte[] ValueToWE(double value) {
+      if (value == 0)
+        return zeroNumber;
       byte[] result = new byte[4];
-      double valueCopy = Math.Abs(value);
+      // Rounded to the nearest single first, so the bytes below hold it exactly.
+      double valueCopy = Math.Abs((float)value);
 
       // Finds the largest step, bit = 2*4^(power-64), that does not exceed |value|. The loop
       // overshoots by one step, and power-- undoes it.
@@ -239,7 +242,7 @@ namespace w3map_Restorer {
       valueCopy -= bit; //Выставлен единичный бит целочисленной части
 
       // The high bit of result[2] tells whether the remainder lies within the first bit or the
-      // second. ToReal reads it back the same way when part3 > 128.
+      // second. ToReal reads it back the same way when part3 >= 128.
       if (valueCopy <= bit) { // 00111100 00000000 00000000 00000000 = 1.00 (Real)
         result[2] = (byte)(valueCopy / (bit / 128));
         valueCopy -= result[2] * (bit / 128);
@@ -248,6 +251,7 @@ namespace w3map_Restorer {
         result[2] = (byte)(valueCopy / (bit / 64));
         valueCopy -= result[2] * (bit / 64);
         result[2] += 128;
+        bit *= 2; // The low bytes count in steps of the doubled bit.
       }
 
       result[1] = (byte)(valueCopy / (bit / 32768));
@@ -407,9 +411,9 @@ namespace w3map_Restorer {
       public static double ToReal(ref byte[] WEFile, ref int index) {
         byte part1 = WEFile[index]; byte part2 = WEFile[index + 1]; byte part3 = WEFile[index + 2]; byte power = WEFile[index + 3];
         // The top bit of the exponent byte is the sign. Each step of the exponent multiplies the
-        // scale by 4.
-        double result = 2 * Math.Pow(4, power >= 128 ? power - 192 : power - 64);
-        result = ((part1 * result / 8388608 + part2 * result / 32768 + (part3 > 128 ? result + ((part3 - 128) * result / 64) : (part3 * result / 128)) + result) * (power >= 128 ? -1 : 1));
+        // scale by 4, and the top bit of part3 doubles it.
+        double result = 2 * Math.Pow(4, power >= 128 ? power - 192 : power - 64) * (part3 >= 128 ? 2 : 1);
+        result = ((part1 * result / 8388608 + part2 * result / 32768 + (part3 & 127) * result / 128 + result) * (power >= 128 ? -1 : 1));
         index += 4;
 
         // Rounded to 2 decimals, so the read value may differ slightly from the stored bits.

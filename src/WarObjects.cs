@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using System.Globalization;
 using System.Windows.Forms;
 using System.Collections.Generic;
 
@@ -62,9 +63,9 @@ namespace w3map_Restorer
             return valueInt;
         }
         /// <summary>
-        /// Turns the first '.' into ',' and parses with the current culture. For example, "1.5"
-        /// becomes "1,5", which reads as 1.5 where the decimal separator is a comma. Empty text,
-        /// "-" and unparsable text all give 0.
+        /// Turns the first '.' into ',' and parses with ',' as the decimal separator, whatever the
+        /// culture. For example, "1.5" becomes "1,5", which reads as 1.5. Empty text, "-" and
+        /// unparsable text all give 0.
         /// </summary>
         static double convertReal(string value)
         {
@@ -80,7 +81,7 @@ namespace w3map_Restorer
                 }
             }
             double valueReal;
-            double.TryParse(value, out valueReal);
+            double.TryParse(value, NumberStyles.Float, new NumberFormatInfo { NumberDecimalSeparator = "," }, out valueReal);
             return valueReal;
         }
 
