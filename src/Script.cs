@@ -68,6 +68,7 @@ namespace w3map_Restorer
                 bs[file.Length + 1] = 10;
 
                 ScriptFunction function = null;
+                ScriptFunction globalCalls = new ScriptFunction("", false);
                 bool inGlobals = false;
                 int pos = 0;
                 while (pos < bs.Length)
@@ -87,7 +88,7 @@ namespace w3map_Restorer
                         SkipLine(bs, ref pos);
                     }
                     else if (inGlobals)
-                        globals.Add(ReadVariable(bs, ref pos, word, isConst));
+                        globals.Add(ReadVariable(bs, ref pos, word, isConst, globalCalls));
                     else if (word == "type" || word == "native")
                     {
                         SkipLine(bs, ref pos);
@@ -120,7 +121,7 @@ namespace w3map_Restorer
                         SkipLine(bs, ref pos);
                     }
                     else if (word == "local")
-                        function.Variables.Add(ReadVariable(bs, ref pos, ReadWord(bs, ref pos), false));
+                        function.Variables.Add(ReadVariable(bs, ref pos, ReadWord(bs, ref pos), false, function));
                     else
                     {
                         ScriptFunctionOperator oper = new ScriptFunctionOperator(word);
@@ -131,7 +132,7 @@ namespace w3map_Restorer
                 }
 
                 bool canRenameFunctions = true;
-                foreach (ScriptFunction caller in this)
+                foreach (ScriptFunction caller in this.Cast<ScriptFunction>().Concat(new[] { globalCalls }))
                 {
                     if (caller.UnknownExecutes.Count > 0)
                         canRenameFunctions = false;
@@ -173,9 +174,10 @@ namespace w3map_Restorer
             }
 
             /// <summary>
-            /// Reads "[array] name [= value]" after the type, to the end of the line.
+            /// Reads "[array] name [= value]" after the type, to the end of the line; the calls of the
+            /// value go to caller.
             /// </summary>
-            private ScriptVariableCollection.ScriptVariable ReadVariable(byte[] bs, ref int pos, string type, bool isConst)
+            private ScriptVariableCollection.ScriptVariable ReadVariable(byte[] bs, ref int pos, string type, bool isConst, ScriptFunction caller)
             {
                 string name = ReadWord(bs, ref pos);
                 bool isArray = name == "array";
@@ -188,7 +190,9 @@ namespace w3map_Restorer
                     return new ScriptVariableCollection.ScriptVariable(type, isArray, isConst, name);
                 }
                 pos++;
-                return new ScriptVariableCollection.ScriptVariable(type, isArray, isConst, name, ParseOperatorParameter(ref bs, ref pos));
+                ScriptOperatorParameters value = ParseOperatorParameter(ref bs, ref pos);
+                AddCalls(caller, value);
+                return new ScriptVariableCollection.ScriptVariable(type, isArray, isConst, name, value);
             }
 
             private static bool HasName(ParameterType type)

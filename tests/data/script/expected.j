@@ -12,8 +12,14 @@ function func_1 takes unit p_unit_1 returns nothing
     endif
 endfunction
 
+// Вызовов: 1
+function func_2 takes integer p_integer_1 returns integer
+    return p_integer_1
+endfunction
+
 // Вызовов: 0
 function main takes nothing returns nothing
+    local integer l_integer_1 = func_2(3)
     call func_1(null)
     call ExecuteFunc("func_1")
 endfunction

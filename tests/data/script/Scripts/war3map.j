@@ -9,7 +9,11 @@ if(a>0x10)then
 call DisplayTextToPlayer(Player(0),0,0,"TRIGSTR_001")
 endif
 endfunction
+function Q takes integer R returns integer
+return R
+endfunction
 function main takes nothing returns nothing
+local integer v=Q(3)
 call c(null)
 call ExecuteFunc("c")
 endfunction
