@@ -48,7 +48,7 @@ namespace w3map_Restorer {
     private static bool IsSequenceAt(ref byte[] WEFile, ref int i, byte[] sequence) {
       // Starts at 1 because the caller has already matched the first byte.
       for (int x = 1; x < sequence.Length; x++)
-        if (WEFile[i + x] != sequence[x])
+        if (i + x >= WEFile.Length || WEFile[i + x] != sequence[x])
           return false;
 
       //i - index байта, следующего за последовательностью
@@ -190,9 +190,9 @@ namespace w3map_Restorer {
 
         result[0] = (byte)value;
       } else {
-        // Negative values are built from complements of the magnitude so that the top byte is at
-        // or near 255.
-        value *= -1;
+        // Negative values are built from complements of the magnitude less one, the two's
+        // complement, so that the top byte is at or near 255.
+        value = -value - 1;
 
         int i = value / 16777216;
         result[3] = (byte)(255 - i);
@@ -202,14 +202,14 @@ namespace w3map_Restorer {
         result[2] = (byte)(255 - i);
         value -= i * 65536;
 
-        if (value > 256) {
+        if (value >= 256) {
           i = value / 256;
           result[1] = (byte)(255 - i);
           value -= i * 256;
         } else
           result[1] = 255;
 
-        result[0] = (byte)(256 - value);
+        result[0] = (byte)(255 - value);
       }
         
       return result;
@@ -233,7 +233,7 @@ namespace w3map_Restorer {
 
       // Finds the largest step, bit = 2*4^(power-64), that does not exceed |value|. The loop
       // overshoots by one step, and power-- undoes it.
-      byte power = 60;
+      byte power = 1;
       while (2 * Math.Pow(4, power - 64) <= valueCopy)
         power++;
       power--;

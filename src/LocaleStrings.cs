@@ -93,7 +93,7 @@ namespace w3map_Restorer
                         // A trailing LF is taken as a CRLF before the closing brace, so two
                         // characters are cut. For "\r\nHi\r\n", i1 is 2 and i2 is 3, giving "Hi".
                         int i2 = str.Length - 1;
-                        if (str[i2] == M14)
+                        if (i2 >= 0 && str[i2] == M14)
                             i2 -= 2;
 
                         // i1 passes i2 when the body is empty or only line breaks; the entry then
@@ -105,7 +105,7 @@ namespace w3map_Restorer
 
                         // With a repeated index, the first entry in the file wins and later ones
                         // are ignored. Loaded strings never go into the reverse lookup, so
-                        // HaveStringValue only sees strings added later through Add.
+                        // HaveStringValue only sees strings added or set later.
                         if (!dos_Strings.ContainsKey(number))
                             dos_Strings.Add(number, str);
                     }
@@ -123,9 +123,12 @@ namespace w3map_Restorer
                 }
                 set
                 {
-                    // The setter writes only the index table, so the reverse lookup keeps the old
-                    // text for this index.
+                    // The reverse lookup drops the old text of this index and takes the new one.
+                    if (HaveString(index) && HaveStringValue(dos_Strings[index]) && dos_IndexByString[dos_Strings[index]] == index)
+                        dos_IndexByString.Remove(dos_Strings[index]);
                     this.dos_Strings[index] = value;
+                    if (!HaveStringValue(value))
+                        dos_IndexByString.Add(value, index);
                 }
             }
 

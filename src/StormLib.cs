@@ -86,7 +86,7 @@ namespace w3map_Restorer {
     /// Returns a search handle that FindNextFile and FindClose expect to receive.
     /// </summary>
     [DllImport(DLL, EntryPoint = "SFileFindFirstFile", CharSet=CharSet.Ansi)]
-    private extern static uint SFileFindFirstFile(
+    private extern static IntPtr SFileFindFirstFile(
       IntPtr hMpq,
       [MarshalAs(UnmanagedType.LPStr)]
       string szMask,
@@ -96,29 +96,30 @@ namespace w3map_Restorer {
 
     [DllImport(DLL, EntryPoint = "SFileFindNextFile")]
     internal extern static bool FindNextFile(
-      uint hFind,
+      IntPtr hFind,
       ref SFILE_FIND_DATA lpFindFileData
     );
 
     [DllImport(DLL, EntryPoint = "SFileFindClose")]
     internal extern static bool FindClose(
-      uint hFind
+      IntPtr hFind
     );
     /// <summary>
-    /// The native find record has a fixed layout, and Size pins the managed struct to 500 bytes so
-    /// the library never writes past it.
+    /// The native find record has a fixed layout, which the fields follow in order.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Size = 500)]
+    [StructLayout(LayoutKind.Sequential)]
     internal struct SFILE_FIND_DATA {
       /// <summary>
-      /// The file name is stored inline as a 300-character ANSI buffer. It is not a pointer.
+      /// The file name is stored inline as a MAX_PATH-character ANSI buffer (1024 in libstorm's
+      /// StormPort.h). It is not a pointer.
       /// </summary>
-      [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 300)]
+      [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 1024)]
       public string FileName;
       /// <summary>
-      /// Unlike FileName, this field is marshalled as a pointer to a string.
+      /// Unlike FileName, this field is a pointer, into FileName's native buffer; as an IntPtr it is
+      /// not freed by the marshaller.
       /// </summary>
-      public string PlainName;
+      public IntPtr PlainName;
       public uint HashIndex, BlockIndex;
       public uint FileSize, FileFlags, CompSize;
       public uint FileTimeLo, FileTimeHi;
@@ -296,7 +297,7 @@ namespace w3map_Restorer {
         /// <param name="mask">Маска поиска</param>
         /// <param name="findFileData">Стурктура с найденными данными</param>
         /// <returns>Handle поиска</returns>
-    internal static uint FindFirstFile(IntPtr hMpq, string mask, ref SFILE_FIND_DATA findFileData) {
+    internal static IntPtr FindFirstFile(IntPtr hMpq, string mask, ref SFILE_FIND_DATA findFileData) {
       // A null list file means only the archive's own listfile is searched.
       return SFileFindFirstFile(hMpq, mask, ref findFileData, (string)null);
     }
@@ -308,7 +309,7 @@ namespace w3map_Restorer {
     /// <param name="findFileData">Стурктура с найденными данными</param>
     /// <param name="listFile">Лист файлов для поиска</param>
     /// <returns>Handle поиска</returns>
-    internal static uint FindFirstFile(IntPtr hMpq, string mask, ref SFILE_FIND_DATA findFileData, string listFile) {
+    internal static IntPtr FindFirstFile(IntPtr hMpq, string mask, ref SFILE_FIND_DATA findFileData, string listFile) {
       return SFileFindFirstFile(hMpq, mask, ref findFileData, listFile);
     }
 

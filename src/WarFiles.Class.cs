@@ -280,7 +280,8 @@ namespace w3map_Restorer
             /// </summary>
             public void Recover(string recoverFolder)
             {
-                FileStream fileStream = File.OpenWrite(recoverFolder + "war3map.w3i");
+                using (FileStream fileStream = File.Create(recoverFolder + "war3map.w3i"))
+                {
                 fileStream.Write(Functions.ValueToWE(fileVersion), 0, 4);
                 fileStream.Write(Functions.ValueToWE(MTkDerRxUcOE6MTkDerRxUcOE7mwFZdgp84aOVAiGtenGy9V8kQAiGtenGy9V8kA), 0, 4);
                 fileStream.Write(Functions.ValueToWE(editorVersion), 0, 4);
@@ -396,9 +397,8 @@ namespace w3map_Restorer
                 fileStream.Write(Functions.ValueToWE(0), 0, 4);
                 fileStream.Write(Functions.ValueToWE(0), 0, 4);
 
-                // The stream is not wrapped in a using block, so an exception from any Write above
-                // leaves it open until it is collected.
                 fileStream.Close();
+                }
             }
 
 

@@ -164,7 +164,7 @@ namespace w3map_Restorer
                     return;
                 // вывод данных
                 byte[] toData = new byte[4] { 2, 0, 0, 0 };
-                FileStream fileWrite = File.OpenWrite(folder + WE_file);
+                FileStream fileWrite = File.Create(folder + WE_file);
                 fileWrite.Write(toData, 0, 4);
                 fileWrite.Write(Functions.ValueToWE(countNotChange), 0, 4);
                 for (int i = 0; i < Count; i++)

@@ -466,7 +466,7 @@ namespace w3map_Restorer
                 // are kept. The other numbered variants fold into one levelled property with up to
                 // 10 levels.
                 for (int i = 0; i < SpecialParametersName.Length; i++)
-                    if (paramID.Contains(SpecialParametersName[i]) && paramID[3] != '1')
+                    if (paramID.StartsWith(SpecialParametersName[i].Substring(0, 3)) && paramID[3] != '1')
                         return false;
                 return true;
             }
@@ -1610,7 +1610,7 @@ namespace w3map_Restorer
                     return;
                 // вывод данных
                 byte[] toData = new byte[4] { 2, 0, 0, 0 };
-                FileStream fileWrite = File.OpenWrite(folder + WE_file);
+                FileStream fileWrite = File.Create(folder + WE_file);
                 fileWrite.Write(toData, 0, 4);
                 fileWrite.Write(Functions.ValueToWE(countNotChange), 0, 4);
                 for (int i = 0; i < Count; i++)
@@ -1811,7 +1811,7 @@ namespace w3map_Restorer
                         prop.Add(new LevelPropertyLevel(0, propInfo));
                     }
                     else
-                        for (int j = 1; j < propInfo.DefaultLevelCount; j++)
+                        for (int j = 1; j <= propInfo.DefaultLevelCount; j++)
                             prop.Add(new LevelPropertyLevel(j, propInfo));
                     abilProperties.Add(prop);
                 }
@@ -1827,7 +1827,7 @@ namespace w3map_Restorer
                 {
                     LevelProperty prop = new LevelProperty(propInfo);
 
-                    for (int j = 1; j < propInfo.DefaultLevelCount; j++)
+                    for (int j = 1; j <= propInfo.DefaultLevelCount; j++)
                         prop.Add(new LevelPropertyLevel(j, propInfo));
                     abilProperties.Add(prop);
                 }
@@ -1847,7 +1847,7 @@ namespace w3map_Restorer
                         if (!isAdd)
                         {
                             LevelProperty prop = new LevelProperty(propInfo);
-                            for (int j = 1; j < propInfo.DefaultLevelCount; j++)
+                            for (int j = 1; j <= propInfo.DefaultLevelCount; j++)
                                 prop.Add(new LevelPropertyLevel(j, propInfo));
                             abilProperties.Add(prop);
                         }
@@ -2920,7 +2920,7 @@ namespace w3map_Restorer
                     return;
                 // вывод данных
                 byte[] toData = new byte[4] { 2, 0, 0, 0 };
-                FileStream fileWrite = File.OpenWrite(folder + WE_file);
+                FileStream fileWrite = File.Create(folder + WE_file);
                 fileWrite.Write(toData, 0, 4);
                 fileWrite.Write(Functions.ValueToWE(countNotChange), 0, 4);
                 for (int i = 0; i < Count; i++)

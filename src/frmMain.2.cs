@@ -178,9 +178,9 @@ namespace w3map_Restorer
                     RegistryKey key;
                     string path;
 
-                    // This is the 32-bit registry view on 64-bit Windows; when the key is absent
-                    // the game is treated as not installed.
-                    key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Wow6432Node\Blizzard Entertainment\Warcraft III");
+                    // The 32-bit registry view, on 32-bit and 64-bit Windows alike; when the key
+                    // is absent the game is treated as not installed.
+                    key = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).OpenSubKey(@"SOFTWARE\Blizzard Entertainment\Warcraft III");
                     if (key != null)
                     {
                         path = ((string)key.GetValue(propertyInstallPath));
@@ -220,7 +220,8 @@ namespace w3map_Restorer
 
                 // FileMode.Create truncates an existing file, so every property is rewritten on
                 // each save.
-                fileStream = File.Open(Application.StartupPath + "\\config.ini", FileMode.Create);
+                using (fileStream = File.Open(Application.StartupPath + "\\config.ini", FileMode.Create))
+                {
 
                 // [config]
                 fileStream.WriteByte(bracketLeft);
@@ -275,6 +276,7 @@ namespace w3map_Restorer
                 }
 
                 fileStream.Close();
+                }
             }
         }
 
