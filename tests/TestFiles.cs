@@ -59,12 +59,21 @@ namespace w3map_Restorer.Tests
         }
 
         /// <summary>
+        /// Creates a new empty folder and returns it, ending with a separator.
+        /// </summary>
+        public static string NewFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        /// <summary>
         /// Extracts one file of an archive into a new folder and returns that folder.
         /// </summary>
         public static string Extract(string archive, params string[] files)
         {
-            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
-            Directory.CreateDirectory(folder);
+            string folder = NewFolder();
             IntPtr h = IntPtr.Zero;
             StormLib.OpenArchive(archive, StormLib.OpenArchiveFlags.BASE_PROVIDER_FILE, ref h);
             foreach (string file in files)
