@@ -39,21 +39,21 @@ namespace w3map_Restorer
                 byte StartBracket = 0x7b;
                 byte CloseBracket = 0x7d;
 
-                byte[][] Find01 = { TextEncoding.GetBytes("STRING") };
-                byte[][] Find02 = { CR, CRLF };
+                byte[][] FindString = { TextEncoding.GetBytes("STRING") };
+                byte[][] FindLineEnd = { CR, CRLF };
 
-                byte[][] Find03 = { new byte[] { StartBracket } };
-                byte[][] Find04 = { new byte[] { CloseBracket } };
+                byte[][] FindStartBracket = { new byte[] { StartBracket } };
+                byte[][] FindCloseBracket = { new byte[] { CloseBracket } };
 
-                char M15 = '\r';
-                char M14 = '\n';
+                char CharCR = '\r';
+                char CharLF = '\n';
 
                 byte[] fileBytes = File.ReadAllBytes(readFolder + FETCH_FILE);
                 int count = fileBytes.Length;
 
                 // Сначала распаковываем строки
                 for (int i = 0; i < count; )
-                    if (Functions.FindInByteArray(ref fileBytes, ref i, Find01) == 1)
+                    if (Functions.FindInByteArray(ref fileBytes, ref i, FindString) == 1)
                     {
                         // Ищем начало строчки
                         i++;
@@ -73,9 +73,9 @@ namespace w3map_Restorer
                         // whose span GetInFind returns. If any fails, str stays null and the entry
                         // is skipped.
                         if (
-                            (Functions.FindInByteArray(ref fileBytes, ref i, Find02) != -1) &&
-                            (Functions.FindInByteArray(ref fileBytes, ref i, Find03) == 1) &&
-                            (Functions.FindInByteArray(ref fileBytes, ref i, Find04) != -1)
+                            (Functions.FindInByteArray(ref fileBytes, ref i, FindLineEnd) != -1) &&
+                            (Functions.FindInByteArray(ref fileBytes, ref i, FindStartBracket) == 1) &&
+                            (Functions.FindInByteArray(ref fileBytes, ref i, FindCloseBracket) != -1)
                             )
                             str = Functions.GetInFind(ref fileBytes);
 
@@ -87,13 +87,13 @@ namespace w3map_Restorer
                         // text starts at its first real character.
                         int i1 = 0;
                         for (; i1 < str.Length; i1++)
-                            if (str[i1] != M15 && str[i1] != M14)
+                            if (str[i1] != CharCR && str[i1] != CharLF)
                                 break;
 
                         // A trailing LF is taken as a CRLF before the closing brace, so two
                         // characters are cut. For "\r\nHi\r\n", i1 is 2 and i2 is 3, giving "Hi".
                         int i2 = str.Length - 1;
-                        if (i2 >= 0 && str[i2] == M14)
+                        if (i2 >= 0 && str[i2] == CharLF)
                             i2 -= 2;
 
                         // i1 passes i2 when the body is empty or only line breaks; the entry then

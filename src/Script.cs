@@ -13,7 +13,7 @@ namespace w3map_Restorer
             public static Encoding ScriptEncoding = Encoding.UTF8;
 
             private ScriptSettings Settings;
-            private LocaleStrings aa;
+            private LocaleStrings localeStrings;
             private List<ScriptFunction> cn5ZOFLUTSZH9cn5ZOFLUTSZH5YFlti2uh51yYATbFbYfuhWc8pATbFbYfuhWc81 = new List<ScriptFunction>();
 
             private static bool isDigit(byte b)
@@ -56,7 +56,7 @@ namespace w3map_Restorer
             public Script(string readFolder, ScriptSettings settings, LocaleStrings locStrings)
             {
                 Settings = settings;
-                aa = locStrings;
+                localeStrings = locStrings;
                 byte[] file = new byte[0];
                 if (System.IO.File.Exists(readFolder + "war3map.j"))
                     file = System.IO.File.ReadAllBytes(readFolder + "war3map.j");

@@ -158,7 +158,7 @@ namespace w3map_Restorer {
       return path.Replace('\\', System.IO.Path.DirectorySeparatorChar);
     }
 
-    #region Ётттертазс
+    #region Размер хеш-таблицы
     internal enum HashTableSize : uint {
       Min     = 0x00000004,   //Минимальное количество файлов
       Default = 0x00001000,   //По умолчанию       количество файлов

@@ -7,14 +7,14 @@ internal static partial class WarFiles
 internal partial class Script : System.Collections.IEnumerable
 {
 /// <summary>
-/// Tokenizes one script line starting at bs[length]; on return length points just past the line's
+/// Tokenizes one script line starting at bs[pos]; on return pos points just past the line's
 /// CR or LF. Returns null when no token was produced; listTypes always begins with a None sentinel
 /// so "previous token" checks never go out of range.
 /// </summary>
-private ScriptOperatorParameters ParseOperatorParameter(ref byte[] bs, ref int length)
+private ScriptOperatorParameters ParseOperatorParameter(ref byte[] bs, ref int pos)
 {
 ScriptOperatorParameters nParams = new ScriptOperatorParameters();
-byte zeroByte;
+byte curByte;
 System.Collections.Generic.List<int> listBrackets = new System.Collections.Generic.List<int>();
 System.Collections.Generic.List<int> listBracketsCloses = new System.Collections.Generic.List<int>();
 int bracketsCounter = 0;
@@ -29,13 +29,13 @@ int parsingMode = 0; // 0 - normal mode, 1 - string, 2 - decimal number, 3 - hex
 int startOfNameStr = 0;
 while (true)
 {
-zeroByte = bs[length];
+curByte = bs[pos];
 
 if (parsingMode == 4)
 {
-if (!isConstVariable(zeroByte))
+if (!isConstVariable(curByte))
 {
-String strFirst = ScriptEncoding.GetString(bs, startOfNameStr, length - startOfNameStr);
+String strFirst = ScriptEncoding.GetString(bs, startOfNameStr, pos - startOfNameStr);
 if (strFirst == "null")
 {
 listTypes.Add(ParameterType.Null);
@@ -80,39 +80,39 @@ parsingMode = 0;
 
 else if (parsingMode == 2)
 {
-if (zeroByte == '.')
+if (curByte == '.')
 {
 listTypes.Add(ParameterType.Real);
 minusInNumber = true;
 }
-else if (!isDigit(zeroByte))
+else if (!isDigit(curByte))
 {
 if (!minusInNumber)
 {
 listTypes.Add(ParameterType.Integer);
 
-String paramString = ScriptEncoding.GetString(bs, startOfNameStr, length - startOfNameStr);
+String paramString = ScriptEncoding.GetString(bs, startOfNameStr, pos - startOfNameStr);
 if (Settings.RestoreIDs)
 {
-int zParamString;
-if (int.TryParse(paramString, out zParamString))
+int paramValue;
+if (int.TryParse(paramString, out paramValue))
 {
 //Anyway, this may have false positives.
-if (zParamString >= 0x01010101)
+if (paramValue >= 0x01010101)
 {
 byte[] bytes = new byte[6];
 bytes[0] = (byte)'\'';
 bytes[5] = (byte)'\'';
-int bytz = zParamString / 0x01000000;
-bytes[1] = (byte)bytz;
-zParamString -= bytz * 0x01000000;
-bytz = zParamString / 0x00010000;
-bytes[2] = (byte)bytz;
-zParamString -= bytz * 0x00010000;
-bytz = zParamString / 0x00000100;
-bytes[3] = (byte)bytz;
-zParamString -= bytz * 0x00000100;
-bytes[4] = (byte)zParamString;
+int byteValue = paramValue / 0x01000000;
+bytes[1] = (byte)byteValue;
+paramValue -= byteValue * 0x01000000;
+byteValue = paramValue / 0x00010000;
+bytes[2] = (byte)byteValue;
+paramValue -= byteValue * 0x00010000;
+byteValue = paramValue / 0x00000100;
+bytes[3] = (byte)byteValue;
+paramValue -= byteValue * 0x00000100;
+bytes[4] = (byte)paramValue;
 paramString = ScriptEncoding.GetString(bytes);
 }
 }
@@ -131,11 +131,11 @@ else
 {
 if (minusStandsBeforeExpr)
 {
-listNames.Add("-" + ScriptEncoding.GetString(bs, startOfNameStr, length - startOfNameStr));
+listNames.Add("-" + ScriptEncoding.GetString(bs, startOfNameStr, pos - startOfNameStr));
 }
 else
 {
-listNames.Add(ScriptEncoding.GetString(bs, startOfNameStr, length - startOfNameStr));
+listNames.Add(ScriptEncoding.GetString(bs, startOfNameStr, pos - startOfNameStr));
 }
 minusInNumber = false;
 }
@@ -146,10 +146,10 @@ parsingMode = 0;
 }
 else if (parsingMode == 3)
 {
-if (!isHexDigit(zeroByte))
+if (!isHexDigit(curByte))
 {
 listTypes.Add(ParameterType.HexInteger);
-String paramString = ScriptEncoding.GetString(bs, startOfNameStr, length - startOfNameStr);
+String paramString = ScriptEncoding.GetString(bs, startOfNameStr, pos - startOfNameStr);
 if (Settings.RestoreIntegers && paramString.Length <= 8)
 {
 // Only hex values that fit a non-negative int are rebuilt as decimal: 8 digits with a leading
@@ -161,21 +161,21 @@ int decVal = 0;
 int hexPow = 0;
 for (int i = paramString.Length - 1; i >= 0; i--)
 {
-byte byti = (byte)paramString[i];
+byte hexChar = (byte)paramString[i];
 int valHex;
-if (isDigit(byti))
+if (isDigit(hexChar))
 {
-valHex = byti - '0';
+valHex = hexChar - '0';
 }
-else if (byti >= 'A' && byti <= 'F')
+else if (hexChar >= 'A' && hexChar <= 'F')
 {
-valHex = byti - 'A' + 10;
+valHex = hexChar - 'A' + 10;
 }
 else
 {
 // Anything not a digit or uppercase letter is assumed lowercase a-f, since mode 3 only collects
 // characters accepted by isHexDigit.
-valHex = byti - 'a' + 10;
+valHex = hexChar - 'a' + 10;
 }
 if (hexPow == 0)
 {
@@ -219,50 +219,50 @@ parsingMode = 0;
 }
 else if (parsingMode == 1)
 {
-if (zeroByte == '\\')
+if (curByte == '\\')
 {
 // A backslash skips the next byte, so an escaped quote does not end the string.
-length++;
+pos++;
 }
-else if (zeroByte == '"')
+else if (curByte == '"')
 {
 listTypes.Add(ParameterType.String);
-String strParamString = ScriptEncoding.GetString(bs, startOfNameStr, length - startOfNameStr);
+String strParamString = ScriptEncoding.GetString(bs, startOfNameStr, pos - startOfNameStr);
 if (Settings.RestoreLocaleStrings)
 {
-strParamString = aa.GetStringFromWE(strParamString);
+strParamString = localeStrings.GetStringFromWE(strParamString);
 // Restored locale text longer than 600 characters is discarded and the raw string is kept instead.
-if (strParamString.Length > 600) { strParamString = ScriptEncoding.GetString(bs, startOfNameStr, length - startOfNameStr); }
+if (strParamString.Length > 600) { strParamString = ScriptEncoding.GetString(bs, startOfNameStr, pos - startOfNameStr); }
 }
 strParamString = '"' + strParamString + '"';
 listNames.Add(strParamString);
-length++;
+pos++;
 // Reloaded after stepping past the closing quote so the normal-mode checks below see the following
 // byte in the same iteration.
-zeroByte = bs[length];
+curByte = bs[pos];
 parsingMode = 0;
 }
 }
 
 if (parsingMode != 0)
 {
-length++;
+pos++;
 continue;
 }
 
 // A sign before a name or a parenthesis stays here as a minus operator.
-if (minusStandsBeforeExpr && ((isConstVariable(zeroByte) && !isDigit(zeroByte)) || zeroByte == '('))
+if (minusStandsBeforeExpr && ((isConstVariable(curByte) && !isDigit(curByte)) || curByte == '('))
 {
 listTypes.Add(ParameterType.Operator);
 listNames.Add("-");
 minusStandsBeforeExpr = false;
 }
-if (zeroByte == (byte)' ' || zeroByte == 9)
+if (curByte == (byte)' ' || curByte == 9)
 {
-length++;
+pos++;
 continue;
 }
-else if (zeroByte == '(')
+else if (curByte == '(')
 {
 // An opening parenthesis right after a name marks a call; the name is retyped and the bracket
 // recorded as a function bracket so its close is matched the same way.
@@ -270,7 +270,7 @@ if (listTypes[listTypes.Count - 1] == ParameterType.Variable)
 {
 listTypes[listTypes.Count - 1] = ParameterType.FunctionKey;
 listTypes.Add(ParameterType.FuncRoundOpen);
-length++;
+pos++;
 listTypeBracket.Add(true);
 }
 else
@@ -279,11 +279,11 @@ bracketsCounter = listBrackets.Count;
 listBrackets.Add(listTypes.Count);
 listBracketsCloses.Add(0);
 listTypes.Add(ParameterType.RoundOpen);
-length++;
+pos++;
 listTypeBracket.Add(false);
 }
 }
-else if (zeroByte == ')')
+else if (curByte == ')')
 {
 if (listTypeBracket[listTypeBracket.Count - 1])
 {
@@ -298,112 +298,112 @@ for (; bracketsCounter != 0; bracketsCounter--) { if (listBracketsCloses[bracket
 listTypes.Add(ParameterType.RoundClose);
 }
 listTypeBracket.RemoveAt(listTypeBracket.Count - 1);
-length++;
+pos++;
 }
-else if (zeroByte == ',')
+else if (curByte == ',')
 {
 listTypes.Add(ParameterType.Comma);
-length++;
+pos++;
 }
-else if (zeroByte == '/' && bs[length + 1] == '/')
+else if (curByte == '/' && bs[pos + 1] == '/')
 {
 while (true)
 {
-length++;
-zeroByte = bs[length];
-if (zeroByte == '\r' || zeroByte == '\n') { break; }
+pos++;
+curByte = bs[pos];
+if (curByte == '\r' || curByte == '\n') { break; }
 }
 break;
 }
-else if (isOperator(zeroByte))
+else if (isOperator(curByte))
 {
 // A minus or plus after a token whose type value exceeds 20 is treated as a sign, not a binary
 // operator; repeated minus signs toggle, so "--5" becomes "5".
-if (zeroByte == '-' && (int)listTypes[listTypes.Count - 1] > 20)
+if (curByte == '-' && (int)listTypes[listTypes.Count - 1] > 20)
 {
 minusStandsBeforeExpr = !minusStandsBeforeExpr;
-length++;
+pos++;
 }
-else if (zeroByte == '+' && (int)listTypes[listTypes.Count - 1] > 20)
+else if (curByte == '+' && (int)listTypes[listTypes.Count - 1] > 20)
 {
-length++;
+pos++;
 }
-else if (bs[length + 1] == '=')
+else if (bs[pos + 1] == '=')
 {
 listTypes.Add(ParameterType.Operator);
-listNames.Add(ScriptEncoding.GetString(bs, length, 2));
-length += 2;
+listNames.Add(ScriptEncoding.GetString(bs, pos, 2));
+pos += 2;
 }
 else
 {
-if (zeroByte == '=')
+if (curByte == '=')
 {
 listTypes.Add(ParameterType.OperatorSet);
 }
 else
 {
 listTypes.Add(ParameterType.Operator);
-listNames.Add(ScriptEncoding.GetString(bs, length, 1));
+listNames.Add(ScriptEncoding.GetString(bs, pos, 1));
 }
-length++;
+pos++;
 }
 }
-else if (isDigit(zeroByte))
+else if (isDigit(curByte))
 {
-if (zeroByte == '0')
+if (curByte == '0')
 {
-if (bs[length + 1] == 'x' || bs[length + 1] == 'X')
+if (bs[pos + 1] == 'x' || bs[pos + 1] == 'X')
 {
-length += 2;
-// Leading zeros after "0x" are skipped so the length test above counts significant digits only;
+pos += 2;
+// Leading zeros after "0x" are skipped so the pos test above counts significant digits only;
 // "0x0000001F" becomes "1F" and then "31". The last digit stays, so "0x0" keeps "0".
-while (bs[length] == 0x30 && isHexDigit(bs[length + 1])) { length++; }
-startOfNameStr = length;
+while (bs[pos] == 0x30 && isHexDigit(bs[pos + 1])) { pos++; }
+startOfNameStr = pos;
 parsingMode = 3;
 continue;
 }
 }
 
-startOfNameStr = length;
+startOfNameStr = pos;
 parsingMode = 2;
-length++;
+pos++;
 }
-else if (zeroByte == '.')
+else if (curByte == '.')
 {
-startOfNameStr = length;
+startOfNameStr = pos;
 listTypes.Add(ParameterType.Real);
 minusInNumber = true;
 parsingMode = 2;
-length++;
+pos++;
 }
-else if (zeroByte == '"')
+else if (curByte == '"')
 {
-startOfNameStr = length + 1;
+startOfNameStr = pos + 1;
 parsingMode = 1;
-length++;
+pos++;
 }
-else if (zeroByte == '$')
+else if (curByte == '$')
 {
-startOfNameStr = length + 1;
+startOfNameStr = pos + 1;
 parsingMode = 3;
-length++;
+pos++;
 }
-else if (zeroByte == '\'')
+else if (curByte == '\'')
 {
 String charCode;
 // A single quoted character ('a') becomes its byte value as an integer; otherwise a six-byte
 // quoted code is kept as is.
-if (bs[length + 2] == '\'')
+if (bs[pos + 2] == '\'')
 {
 listTypes.Add(ParameterType.Integer);
-charCode = bs[length + 1].ToString();
-length += 3;
+charCode = bs[pos + 1].ToString();
+pos += 3;
 }
 else
 {
 listTypes.Add(ParameterType.Integer256);
-charCode = ScriptEncoding.GetString(bs, length, 6);
-length += 6;
+charCode = ScriptEncoding.GetString(bs, pos, 6);
+pos += 6;
 }
 if (minusStandsBeforeExpr)
 {
@@ -415,20 +415,20 @@ listNames.Add(charCode);
 }
 minusStandsBeforeExpr = false;
 }
-else if (isConstVariable(zeroByte))
+else if (isConstVariable(curByte))
 {
-startOfNameStr = length;
+startOfNameStr = pos;
 parsingMode = 4;
 }
-else if (zeroByte == '[')
+else if (curByte == '[')
 {
 listTypes.Add(ParameterType.VarBracketOpen);
-length++;
+pos++;
 }
-else if (zeroByte == ']')
+else if (curByte == ']')
 {
 listTypes.Add(ParameterType.VarBracketClose);
-length++;
+pos++;
 }
 else
 {
@@ -436,12 +436,12 @@ break;
 }
 }
 // The loop must stop on CR or LF; any other unrecognized byte aborts the parse.
-if (zeroByte != 13 && zeroByte != 10)
+if (curByte != 13 && curByte != 10)
 {
 throw new System.Exception("!!");
 }
 
-length++;
+pos++;
 
 //Rebuilding expression tree
 bool[] isCompareBracketGood = new bool[listBrackets.Count];

@@ -26,7 +26,7 @@ namespace w3map_Restorer
 
         private static string[] ArrayMetaDataNames =
         {"ID", "FIELD", "SLK", "INDEX", "TYPE", "STRINGEXT", "CASESENS", "REPEAT", "DATA", "APPENDINDEX", "USESPECIFIC", "NOTSPECIFIC" };
-        private static int CountSignUpMetaDataNames = ArrayMetaDataNames.Length;
+        private static int CountMetaDataNames = ArrayMetaDataNames.Length;
 
         /// <summary>
         /// Only the exact text "1", after trimming, counts as true.
@@ -212,14 +212,14 @@ namespace w3map_Restorer
         /// </summary>
         private static int[] GetIndexs(ref string[,] slkTable)
         {
-            int[] metaFieldPos = new int[CountSignUpMetaDataNames];
+            int[] metaFieldPos = new int[CountMetaDataNames];
 
             int countFields = slkTable.GetLength(1);
             string valueCell;
             for (int i = 0; i < countFields; i++)
             {
                 valueCell = slkTable[0, i].ToUpper();
-                for (int j = 0; j < CountSignUpMetaDataNames; j++)
+                for (int j = 0; j < CountMetaDataNames; j++)
                 {
                     if (valueCell == ArrayMetaDataNames[j])
                     {
@@ -241,19 +241,18 @@ namespace w3map_Restorer
             /// </summary>
             public UnitPropertyData(string folder) : base(folder)
             {
-                UnitPropertyInfo abilityObjPropInfo = new UnitPropertyInfo();
-                abilityObjPropInfo.AllValueParameter = true;
-                abilityObjPropInfo.CaseSensetive = true;
-                abilityObjPropInfo.Compare = false;
-                abilityObjPropInfo.InFile = "UnitUI";
-                abilityObjPropInfo.Name = "unitClass";
-                abilityObjPropInfo.Type = ValueType.String;
-                abilityObjPropInfo.Write = false;
-                abilityObjPropInfo.Compare = false;
-                CommonPropertyInfoParameter abilityObjPropInfoParam = new CommonPropertyInfoParameter();
-                abilityObjPropInfoParam.ID = "bcls";
-                abilityObjPropInfo[0] = abilityObjPropInfoParam;
-                Add(abilityObjPropInfo);
+                UnitPropertyInfo unitClassPropInfo = new UnitPropertyInfo();
+                unitClassPropInfo.AllValueParameter = true;
+                unitClassPropInfo.CaseSensetive = true;
+                unitClassPropInfo.Compare = false;
+                unitClassPropInfo.InFile = "UnitUI";
+                unitClassPropInfo.Name = "unitClass";
+                unitClassPropInfo.Type = ValueType.String;
+                unitClassPropInfo.Write = false;
+                CommonPropertyInfoParameter unitClassPropInfoParam = new CommonPropertyInfoParameter();
+                unitClassPropInfoParam.ID = "bcls";
+                unitClassPropInfo[0] = unitClassPropInfoParam;
+                Add(unitClassPropInfo);
             }
             // Инициализация данных, от которых зависит чтение слк + свойства
             protected override void Constr_Init()
@@ -279,10 +278,10 @@ namespace w3map_Restorer
 
         internal class UnitData : SimpleCommonObjectData<Unit, UnitProperty, UnitPropertyInfo>
         {
-            private int propIndB4_unitClass;
+            private int propIndUnitClass;
             public UnitData(string readFolder, string warFolder, UnitPropertyData propData) : base(readFolder, warFolder, propData)
             {
-                propIndB4_unitClass = propData.GetPropIndexByName("unitClass");
+                propIndUnitClass = propData.GetPropIndexByName("unitClass");
             }
             // Инициализация данных, от которых зависит чтение слк + свойства
             protected override void Constr_Init()
@@ -302,7 +301,7 @@ namespace w3map_Restorer
             /// </summary>
             protected override bool Recover_SpecialCondition(SimpleCommonObject<UnitProperty, UnitPropertyInfo> obj, SimpleCommonObject<UnitProperty, UnitPropertyInfo> objParent)
             {
-                if (obj[propIndB4_unitClass] == objParent[propIndB4_unitClass])
+                if (obj[propIndUnitClass] == objParent[propIndUnitClass])
                     return true;
                 else
                     return false;
@@ -3267,7 +3266,7 @@ namespace w3map_Restorer
             public byte[] ToWE(LevelProperty propBase, ref int paramCount, WarFiles.LocaleStrings locStrings)
             {
                 int sizeElem = 128;
-                byte[] allLength = new byte[sizeElem];
+                byte[] convWE = new byte[sizeElem];
                 byte[] tempData;
                 int dataIndex = 0;
                 // перечислить все уровни способности и вызвать метод на LevelPropertyLevel
@@ -3288,14 +3287,14 @@ namespace w3map_Restorer
                                 sizeElem += 128;
                             }
                             while (dataIndex + tempData.Length > sizeElem);
-                            Array.Resize<byte>(ref allLength, sizeElem);
+                            Array.Resize<byte>(ref convWE, sizeElem);
                         }
-                        Functions.InsertBytes(ref allLength, dataIndex, tempData);
+                        Functions.InsertBytes(ref convWE, dataIndex, tempData);
                         dataIndex += tempData.Length;
                     }
                 }
-                Array.Resize<byte>(ref allLength, dataIndex);
-                return allLength;
+                Array.Resize<byte>(ref convWE, dataIndex);
+                return convWE;
             }
             /// <summary>
             /// Adds any parent levels this property lacks and overwrites matching levels with the
