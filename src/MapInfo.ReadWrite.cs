@@ -23,7 +23,7 @@ namespace w3map_Restorer
             /// Holds a copied block of bytes. Recover writes it back unchanged, so the read length
             /// must never exceed these 56 bytes.
             /// </summary>
-            private byte[] rawBlock = new byte[56];//Байтовый массив из файла
+            private byte[] rawBlock = new byte[HeaderLength];//Байтовый массив из файла
 
             private int mapFlags = 39956;
             private byte groundType = 76;
@@ -301,7 +301,7 @@ namespace w3map_Restorer
                 }
                 else
                 {
-                    fileStream.Write(new Byte[56], 0, n5lfhVY6vWDu4q1GLX4N7f4zC7q1GLX4N7f4zCA3Xb3ksswT3ZTA8qRmsUvwJFfA);
+                    fileStream.Write(new Byte[HeaderLength], 0, n5lfhVY6vWDu4q1GLX4N7f4zC7q1GLX4N7f4zCA3Xb3ksswT3ZTA8qRmsUvwJFfA);
                 }
                 fileStream.Write(Functions.ValueToWE(mapFlags), 0, 4);
                 fileStream.WriteByte(groundType);

@@ -299,7 +299,7 @@ namespace w3map_Restorer {
         /// <returns>Handle поиска</returns>
     internal static IntPtr FindFirstFile(IntPtr hMpq, string mask, ref SFILE_FIND_DATA findFileData) {
       // A null list file means only the archive's own listfile is searched.
-      return SFileFindFirstFile(hMpq, mask, ref findFileData, (string)null);
+      return SFileFindFirstFile(hMpq, mask, ref findFileData, null);
     }
     /// <summary>
     /// Начинает поиск файлов в архиве по заданным параметрам

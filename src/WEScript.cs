@@ -8,7 +8,7 @@ internal partial class Script : System.Collections.IEnumerable
 {
 /// <summary>
 /// Tokenizes one script line starting at bs[pos]; on return pos points just past the line's
-/// CR or LF. Returns null when no token was produced; listTypes always begins with a None sentinel
+/// CR or LF. Returns null when no token was produced; listTypes always begins with a Nothing sentinel
 /// so "previous token" checks never go out of range.
 /// </summary>
 private ScriptOperatorParameters ParseOperatorParameter(ref byte[] bs, ref int pos)
@@ -257,7 +257,7 @@ listTypes.Add(ParameterType.Operator);
 listNames.Add("-");
 minusStandsBeforeExpr = false;
 }
-if (curByte == (byte)' ' || curByte == 9)
+if (curByte == ' ' || curByte == 9)
 {
 pos++;
 continue;
@@ -516,7 +516,7 @@ for (int i = 0; i < listBrackets.Count; i++)
 {
 if (!isCompareBracketGood[i])
 {
-// Parentheses around a single item are blanked to None so the rebuilt script omits them.
+// Parentheses around a single item are blanked to Nothing so the rebuilt script omits them.
 listTypes[listBrackets[i]] = ParameterType.Nothing;
 listTypes[listBracketsCloses[i]] = ParameterType.Nothing;
 }

@@ -77,10 +77,10 @@ namespace w3map_Restorer
                 BitArray bitArray;
                 TxtReader.TxtBlock sectionConfig;
                 int i;
-                string j;
-                string k;
+                string propertyName;
+                string propertyValue;
                 modifyGroup group;
-                int index;
+                int mask;
                 int bitIndex;
                 CheckBoxData checkBoxData;
 
@@ -93,61 +93,61 @@ namespace w3map_Restorer
                         sectionConfig = config[0];
                         for (i = 0; i < sectionConfig.CountProperties; i++)
                         {
-                            j = sectionConfig[i].Name;
+                            propertyName = sectionConfig[i].Name;
                             // Only the first value of the property is used; it feeds every branch
                             // below, including the group masks.
-                            k = sectionConfig[i][0][0];
+                            propertyValue = sectionConfig[i][0][0];
 
                             // Resetting to None every pass makes the bit decoding below run only
                             // for the three group properties.
                             group = modifyGroup.None;
-                            if (j == modifyGroup.Slk.ToString())
+                            if (propertyName == modifyGroup.Slk.ToString())
                             {
                                 group = modifyGroup.Slk;
                             }
-                            else if (j == modifyGroup.Script.ToString())
+                            else if (propertyName == modifyGroup.Script.ToString())
                             {
                                 group = modifyGroup.Script;
                             }
-                            else if (j == modifyGroup.Other.ToString())
+                            else if (propertyName == modifyGroup.Other.ToString())
                             {
                                 group = modifyGroup.Other;
                             }
-                            else if (j == propertyInstallPath)
+                            else if (propertyName == propertyInstallPath)
                             {
                                 // InstallPath is concatenated directly with the file name, so a
                                 // stored path is accepted only if it already ends with a
                                 // separator.
-                                if (File.Exists(k + "War3.exe"))
+                                if (File.Exists(propertyValue + "War3.exe"))
                                 {
-                                    mw3.InstallPath = k;
+                                    mw3.InstallPath = propertyValue;
                                 }
                             }
-                            else if (j == propertyLastFolder)
+                            else if (propertyName == propertyLastFolder)
                             {
-                                mw3.LastFolder = k;
+                                mw3.LastFolder = propertyValue;
                             }
-                            else if (j == propertyLastMap)
+                            else if (propertyName == propertyLastMap)
                             {
-                                mw3.PathMap = k;
+                                mw3.PathMap = propertyValue;
                             }
-                            else if (j == propertyShowTips)
+                            else if (propertyName == propertyShowTips)
                             {
                                 // Any value other than "1", including an empty one, turns tips
                                 // off.
-                                mw3.ShowTips = k == "1";
+                                mw3.ShowTips = propertyValue == "1";
                             }
 
                             // Преобразуем групповое значение выбранных полей в строку битов для проверки.
                             if (group != modifyGroup.None)
                             {
-                                int.TryParse(k, out index);
+                                int.TryParse(propertyValue, out mask);
 
                                 // The stored group value is a 32-bit mask: bit N set means the
                                 // checkbox with group index N is checked. Example: "5" sets bits 0
-                                // and 2. A value that fails to parse leaves index at 0, so no box
+                                // and 2. A value that fails to parse leaves mask at 0, so no box
                                 // of that group is checked.
-                                bitArray = new BitArray(new int[] { index });
+                                bitArray = new BitArray(new int[] { mask });
                                 // BitArray built from one int holds exactly 32 bits, lowest bit
                                 // first, so indices 0 to 31 cover the whole value, including the
                                 // sign bit of a negative number.
